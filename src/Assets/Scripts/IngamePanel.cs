@@ -113,6 +113,7 @@ public class IngamePanel : IPanel
         else if (evt == GameEvent.DART_THROW_END)
         {
             _progressNode.AddCount();
+            ShowCombo((int)data);
         }
         else if (evt == GameEvent.GAME_START || evt == GameEvent.GAME_RESTART)
         {

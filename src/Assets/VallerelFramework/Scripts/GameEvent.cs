@@ -1,0 +1,16 @@
+public enum GameEvent
+{
+    GAME_START,
+    GAME_RESTART,
+    GAME_FINISHED,
+    GAME_FAILED,
+    GOODS_HIT,
+    GOODS_CLEAR,
+    DART_THROW,
+    DART_THROW_END,
+    KEY_ANIMATION_END,
+    REWARD_AD_CLOSE,
+    GOLD_CHANGED,
+    SHOP_BUY,
+    SHOP_USE,
+}
