@@ -38,6 +38,7 @@ public static class Program
                 case "hit":
                     IDart dart = global::Manager.Get<Game>().dart;
                     if (dart == null) Console.WriteLine("no dart in play");
+                    else if (target.GetComponent<Collider>() == null) Console.WriteLine("no collider on " + args[1]);
                     else Engine.Touch(dart.gameObject, target);
                     break;
                 case "show":

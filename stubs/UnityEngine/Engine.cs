@@ -219,8 +219,9 @@ namespace UnityEngine
                 to.transform.localScale = from.transform.localScale;
                 return;
             }
-            for (Type t = from.GetType(); t != typeof(Component) && t != typeof(MonoBehaviour); t = t.BaseType)
+            for (Type t = from.GetType(); t != typeof(Component); t = t.BaseType)
             {
+                if (t == typeof(MonoBehaviour)) continue;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                 {
                     if (!f.IsPublic && t.Assembly != typeof(Engine).Assembly || f.IsInitOnly) continue;

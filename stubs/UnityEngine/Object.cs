@@ -91,14 +91,26 @@ namespace UnityEngine
                 if (c is MonoBehaviour && !c.destroyed) Engine.Send(c, methodName, value);
         }
 
+        /// <summary>An active object by name, or by a path whose first part may stand anywhere; same-named children are all tried.</summary>
         public static GameObject Find(string path)
         {
-            string[] parts = path.Split(new[] { '/' }, 2);
+            string[] parts = path.Split('/');
             foreach (Transform t in Engine.All())
             {
-                if (t.name != parts[0] || !t.gameObject.activeInHierarchy) continue;
-                Transform found = parts.Length == 1 ? t : t.Find(parts[1]);
-                if (found != null && found.gameObject.activeInHierarchy) return found.gameObject;
+                Transform found = match(t, parts, 0);
+                if (found != null) return found.gameObject;
+            }
+            return null;
+        }
+
+        private static Transform match(Transform t, string[] parts, int index)
+        {
+            if (t.name != parts[index] || !t.gameObject.activeInHierarchy) return null;
+            if (index == parts.Length - 1) return t;
+            foreach (Transform child in t.children)
+            {
+                Transform found = match(child, parts, index + 1);
+                if (found != null) return found;
             }
             return null;
         }

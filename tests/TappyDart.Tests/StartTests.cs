@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 public class StartTests
@@ -6,9 +7,10 @@ public class StartTests
     public void MainShowsTheLobbyWithTheFirstLevelBehindIt()
     {
         Play.Start();
-        Assert.True(Play.Shown("LobbyPanel"));
-        Assert.False(Play.Shown("LoadingPanel"));
-        Assert.Equal("0", Play.Find("UIRoot/center/LobbyPanel/Gold/Text").GetComponent<UnityEngine.UI.Text>().text);
-        Assert.Equal(3, Manager.Get<GoodsManager>().Count);
+        Engine.Run(3);
+        Assert.NotNull(Play.Ui("center/LobbyPanel"));
+        Assert.Null(Play.Ui("center/LoadingPanel"));
+        Assert.Equal("0", Play.Text("center/LobbyPanel/Gold/Text"));
+        Assert.Equal(3, Play.Goods.Count);
     }
 }
