@@ -73,7 +73,6 @@ namespace UnityEngine
             foreach (Component c in target.components.ToArray())
                 if (c is IBeginDragHandler) ((IBeginDragHandler)c).OnBeginDrag(data);
             data.delta = delta;
-            data.position = delta;
             foreach (Component c in target.components.ToArray())
                 if (c is IDragHandler) ((IDragHandler)c).OnDrag(data);
             foreach (Component c in target.components.ToArray())
@@ -238,6 +237,5 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get { return Engine.DeltaTime; } }
-        public static float time { get { return (float)Engine.now; } }
     }
 }

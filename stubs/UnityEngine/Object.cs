@@ -67,13 +67,6 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in components)
-                if (type.IsInstanceOfType(c) && !c.destroyed) return c;
-            return null;
-        }
-
         public T AddComponent<T>() where T : Component, new() { return (T)AddComponent(typeof(T)); }
 
         public Component AddComponent(Type type)
@@ -123,7 +116,6 @@ namespace UnityEngine
         public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
         public T GetComponent<T>() where T : class { return gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
     }
 
     public class Behaviour : Component

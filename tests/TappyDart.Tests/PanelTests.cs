@@ -77,11 +77,7 @@ public class PanelTests
             Play.Throw();
             Engine.Run(1);
         }
-        Play.Throw();
-        Play.Hit("apple(Clone)");
-        Play.Hit("watermelon(Clone)");
-        Play.Hit("cake(Clone)");
-        Engine.Run(1);
+        clearFirstLevel();
         Assert.Equal("+75", Play.Text("center/LevelFinishPanel/Text"));
         Assert.Null(Play.Ui("center/LevelFinishPanel/Stars/Star3/on"));
         Assert.NotNull(Play.Ui("center/LevelFinishPanel/Stars/Star2/on"));
@@ -106,11 +102,7 @@ public class PanelTests
     {
         Play.StartAt(0);
         Play.Begin();
-        Play.Throw();
-        Play.Hit("apple(Clone)");
-        Play.Hit("watermelon(Clone)");
-        Play.Hit("cake(Clone)");
-        Engine.Run(1);
+        clearFirstLevel();
         Assert.Equal("+100", Play.Text("center/LevelFinishPanel/Text"));
         Play.Click("center/LevelFinishPanel/Retry");
         Engine.Run(1);
@@ -153,11 +145,7 @@ public class PanelTests
         Play.StartAt(0);
         Play.Save.keys = 3;
         Play.Begin();
-        Play.Throw();
-        Play.Hit("apple(Clone)");
-        Play.Hit("watermelon(Clone)");
-        Play.Hit("cake(Clone)");
-        Engine.Run(1);
+        clearFirstLevel();
         Play.Click("center/LevelFinishPanel/Next");
         Engine.Run(1.2f);
         Assert.NotNull(Play.Ui("center/TreasurePanel/normalNode/Collect"));
@@ -264,5 +252,14 @@ public class PanelTests
         Engine.Click(Play.Ui("center/IngamePanel").transform.Find("AdNode/Advertise").gameObject);
         Assert.Equal(10, Play.Save.skillCount);
         Assert.Equal("10", Play.Text("center/IngamePanel/SkillsButton/text"));
+    }
+
+    private static void clearFirstLevel()
+    {
+        Play.Throw();
+        Play.Hit("apple(Clone)");
+        Play.Hit("watermelon(Clone)");
+        Play.Hit("cake(Clone)");
+        Engine.Run(1);
     }
 }

@@ -25,7 +25,7 @@ public class DrawBesizerLine : MonoBehaviour
             Vector3[] line = new Vector3[20];
             for (int i = 0; i < line.Length; i++)
             {
-                line[i] = GetPoint(i / (line.Length - 1f));
+                line[i] = getPoint(i / (line.Length - 1f));
             }
             LineRenderer lr = GetComponent<LineRenderer>();
             lr.positionCount = line.Length;
@@ -37,13 +37,13 @@ public class DrawBesizerLine : MonoBehaviour
     {
         _distance += speed * Time.deltaTime;
         float t = isRotating ? Mathf.Repeat(_distance, _length) : Mathf.PingPong(_distance, _length);
-        transform.localPosition = GetPoint(t / _length);
+        transform.localPosition = getPoint(t / _length);
     }
 
     /// <summary>
     /// 曲线上 t (0..1) 处的点，绕圈时回到起点
     /// </summary>
-    public Vector3 GetPoint(float t)
+    private Vector3 getPoint(float t)
     {
         int count = isRotating ? basePoint.Length + 1 : basePoint.Length;
         Vector3[] points = new Vector3[count];
