@@ -18,9 +18,11 @@ namespace UnityEngine
         private static readonly List<KeyValuePair<Object, double>> _pendingDestroys = new List<KeyValuePair<Object, double>>();
         private static readonly Dictionary<string, MethodInfo> _methods = new Dictionary<string, MethodInfo>();
 
-        /// <summary>Runs one frame: Start, Update, FixedUpdate, coroutines, then the due destroys.</summary>
+        /// <summary>Runs one frame: the destroys that host input asked for since the last frame (they end that
+        /// input's own frame in Unity), Start, Update, FixedUpdate, coroutines, then the due destroys.</summary>
         public static void Frame()
         {
+            destroyDue();
             now += DeltaTime;
             frameCount++;
             List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
@@ -40,6 +42,11 @@ namespace UnityEngine
                 else if (now >= co.wakeTime - 1e-6) Step(co);
             }
             coroutines.RemoveAll(co => co.done);
+            destroyDue();
+        }
+
+        private static void destroyDue()
+        {
             foreach (KeyValuePair<Object, double> d in _pendingDestroys.ToArray())
                 if (now >= d.Value - 1e-6) { _pendingDestroys.Remove(d); destroyNow(d.Key); }
         }

@@ -137,6 +137,8 @@ public class PanelTests
         Engine.Frame();
         Assert.NotNull(Play.Ui("center/LobbyPanel"));
         Assert.Equal(2, Play.Save.levelIndex);
+        Assert.NotNull(GameObject.Find("GameRoot/SceneRoot/GameObjects/track0/BoxItem/platform(Clone)/Goods/chicken(Clone)"));
+        Assert.Equal(3, Play.Goods.Count);
     }
 
     [Fact]
@@ -195,8 +197,11 @@ public class PanelTests
         Assert.Equal("skin200", Play.Dart.transform.Find("model/darts").GetComponent<Renderer>().material.mainTexture.name);
 
         Play.Save.gold = 200;
+        Engine.Run(2);
         Play.Click("center/ShopPanel/Btn_Type/scenes");
         Assert.Contains("(scene) load 2", Play.Console(() => Play.Click("center/ShopPanel/frame/1/buyBtn")));
+        Engine.Run(0.1f);
+        Assert.NotNull(Play.Ui("center/LoadingPanel/Slider"));
         Assert.Equal(1001, Play.Save.usingScenes);
         Assert.Equal(new[] { 1000, 1001 }, Play.Save.scenes);
     }
@@ -248,10 +253,17 @@ public class PanelTests
     public void TheSkillsAdSetsTheSkillCountToTen()
     {
         Play.Start();
+        Play.Save.skillCount = 0;
         Play.Begin();
-        Engine.Click(Play.Ui("center/IngamePanel").transform.Find("AdNode/Advertise").gameObject);
+        Play.Click("center/IngamePanel/SkillsButton");
+        Assert.Null(Play.Ui("ScrollCircle"));
+        Play.Click("center/IngamePanel/AdNode/Advertise");
         Assert.Equal(10, Play.Save.skillCount);
         Assert.Equal("10", Play.Text("center/IngamePanel/SkillsButton/text"));
+        Assert.Null(Play.Ui("center/IngamePanel/AdNode"));
+        Assert.NotNull(Play.Ui("ScrollCircle"));
+        Play.Click("center/IngamePanel/SkillsButton");
+        Assert.Null(Play.Ui("center/IngamePanel/AdNode"));
     }
 
     private static void clearFirstLevel()

@@ -270,11 +270,19 @@ public class IngamePanel : IPanel
         _comboText.text = count.ToString();
     }
 
+    //技能按钮，次数用完时打开次数提醒界面
+    public void SkillsBtnClick()
+    {
+        if (_userData.skillCount > 0) return;
+        _adNode.SetActive(true);
+        _scrollCircle.SetActive(false);
+    }
+
     //关闭次数提醒界面的关闭按钮
     public void AdNodeCloseBtClick()
     {
         _adNode.SetActive(false);
-        GameObject.Find("GameRoot/UIRoot/ScrollCircle").gameObject.SetActive(true);
+        _scrollCircle.SetActive(true);
     }
 
     //次数提醒界面的加10次按钮

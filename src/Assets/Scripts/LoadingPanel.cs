@@ -24,6 +24,7 @@ public class LoadingPanel : IPanel
     public void CreateScene(int sceneID)
     {
         if (_sceneID == sceneID) return;
+        _nowprocess = 0;
 
         if (_sceneID >= 0)
         { 
