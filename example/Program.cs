@@ -18,22 +18,24 @@ public static class Program
             string[] args = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             if (args.Length == 0) continue;
             Console.WriteLine("> " + line.Trim());
+            if (args.Length < (args[0] == "drag" ? 4 : args[0] == "show" ? 1 : 2)) args[0] = "help";
             GameObject target = args.Length > 1 ? GameObject.Find(args[1]) : null;
             if (args.Length > 1 && args[0] != "wait" && target == null)
             {
                 Console.WriteLine("no active object at " + args[1]);
                 continue;
             }
+            float seconds, dx, dy;
             switch (args[0])
             {
-                case "wait":
-                    Engine.Run(float.Parse(args[1], CultureInfo.InvariantCulture));
+                case "wait" when number(args[1], out seconds):
+                    Engine.Run(seconds);
                     break;
                 case "click":
                     Engine.Click(target);
                     break;
-                case "drag":
-                    Engine.Drag(target, new Vector2(float.Parse(args[2], CultureInfo.InvariantCulture), float.Parse(args[3], CultureInfo.InvariantCulture)));
+                case "drag" when number(args[2], out dx) && number(args[3], out dy):
+                    Engine.Drag(target, new Vector2(dx, dy));
                     break;
                 case "hit":
                     IDart dart = global::Manager.Get<Game>().dart;
@@ -49,6 +51,11 @@ public static class Program
                     break;
             }
         }
+    }
+
+    private static bool number(string text, out float value)
+    {
+        return float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
     }
 
     private static void show(Transform t, string path)

@@ -37,12 +37,14 @@ public class Goods : IObject
 
     void OnCollisionExit(Collision collision)
     {
-        if (collision.gameObject.tag == "Box" || collision.gameObject.tag == "Ground")
+        if (isAlive && (collision.gameObject.tag == "Box" || collision.gameObject.tag == "Ground"))
         {
             GoodsGroup group = transform.parent.GetComponent<GoodsGroup>();
             this.gameObject.transform.parent = Manager.Get<Game>().root;
             GameObject.Destroy(this.gameObject, 4);
             Manager.Get<GoodsManager>().RemoveGoodsChild(this.gameObject, this.TYPE);
+            Manager.Get<Game>().RemoveObject(this);
+            isAlive = false;
         }
     }
 

@@ -52,13 +52,15 @@ public class SaveJson {
         foreach (var f in fields) {
             var jsonKey = f.Name.Substring(1, f.Name.Length-1);
             if(!((System.Collections.IDictionary)userData).Contains(jsonKey))
-                return;
+                continue;
             if (f.FieldType == typeof(int)) {
                 f.SetValue(this, int.Parse(userData[jsonKey].ToJson()));
             } else if (f.FieldType == typeof(double)) {
-                f.SetValue(this, double.Parse(userData[jsonKey].ToJson()));
+                f.SetValue(this, double.Parse(userData[jsonKey].ToJson(), System.Globalization.CultureInfo.InvariantCulture));
             } else if (f.FieldType == typeof(bool)) {
                 f.SetValue(this, bool.Parse(userData[jsonKey].ToJson()));
+            } else if (f.FieldType == typeof(string)) {
+                f.SetValue(this, (string)userData[jsonKey]);
             }else if(f.FieldType == typeof(List<int>)){
                 for (int i = 0; i < userData[jsonKey].Count; i++) {
                     if (f.Name == "_skins")

@@ -80,6 +80,7 @@ namespace UnityEngine
         public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
         public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
         public static float Min(float a, float b) { return Math.Min(a, b); }
+        public static int Max(int a, int b) { return Math.Max(a, b); }
         public static float Clamp01(float f) { return Math.Max(0f, Math.Min(1f, f)); }
         public static float PingPong(float t, float length) { t %= 2 * length; return t > length ? 2 * length - t : t; }
         public static float Repeat(float t, float length) { return t - (float)Math.Floor(t / length) * length; }

@@ -33,12 +33,14 @@ public class FrameworkTests
     }
 
     [Fact]
-    public void ASaveThatLacksAKeyKeepsTheDefaultsFromThatKeyOn()
+    public void ASaveThatLacksAKeyReadsTheOthersAndKeepsItsDefault()
     {
         SaveJson save = new SaveJson();
-        save.Init(JsonMapper.ToObject("{\"levelIndex\": 4, \"gold\": 9}"));
+        save.Init(JsonMapper.ToObject("{\"levelIndex\": 4, \"gold\": 9, \"language\": \"en\"}"));
         Assert.Equal(4, save.levelIndex);
-        Assert.Equal(0, save.gold);
+        Assert.Equal(0, save.keys);
+        Assert.Equal(9, save.gold);
+        Assert.Equal("en", save.language);
         Assert.Equal(100, save.usingSkin);
     }
 

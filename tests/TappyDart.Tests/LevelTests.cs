@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -19,6 +20,25 @@ public class LevelTests
         Play.Start(Play.Folder);
         Assert.Empty(Play.Goods.GetObjects("Keys"));
         Assert.Equal(4, Play.Goods.GetObjects("Goods").Count);
+    }
+
+    [Fact]
+    public void PositionsAreReadWithADotWhateverTheDevicesCulture()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        comma.NumberFormat.NumberGroupSeparator = ".";
+        CultureInfo.CurrentCulture = comma;
+        try
+        {
+            Play.StartAt(1);
+            Assert.Equal(1.5f, GameObject.Find("GameObjects/track0/BoxItem").transform.GetChild(1).localPosition.z, 3);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]
@@ -71,7 +91,9 @@ public class LevelTests
         Assert.NotNull(GameObject.Find("GameObjects/apple(Clone)_piece1"));
         Assert.Null(GameObject.Find("GameObjects/apple(Clone)_piece2"));
 
-        Play.Hit("cake(Clone)");
+        GameObject cake = GameObject.Find("cake(Clone)");
+        Play.Hit(cake);
+        cake.SendMessage("OnCollisionExit", new Collision(GameObject.Find("Ground")));
         Engine.Run(5);
         Assert.Single(clear);
         Assert.Null(GameObject.Find("GameObjects/apple(Clone)_piece1"));
@@ -146,9 +168,14 @@ public class LevelTests
         Assert.Equal(EnemyManage.EnemyStatus.Die, chicken.GetComponent<Enemy>().status);
         Assert.NotNull(GameObject.Find("GameObjects/featherFX(Clone)"));
         Assert.NotNull(GameObject.Find("GameObjects/chicken(Clone)/lose"));
+        GameObject other = GameObject.Instantiate(chicken, chicken.transform.parent);
+        Play.Goods.AddGoodsChild(other, false);
         chicken.SendMessage("OnCollisionEnter", new Collision(GameObject.Find("Ground")));
+        Engine.Run(0.1f);
+        other.SendMessage("OnCollisionEnter", new Collision(GameObject.Find("Ground")));
         Engine.Run(2.2f);
         Assert.True(chicken == null);
+        Assert.True(other == null);
         Assert.Empty(Play.Goods.GetObjects("Enemy"));
     }
 
@@ -195,6 +222,17 @@ public class LevelTests
         Engine.Run(0.6f);
         Assert.Equal(4, swinging());
         Assert.Null(GameObject.Find("GameObjects/track1/BoxItem/rope1002(Clone)/platform(Clone)/box_platform"));
+
+        Play.StartAt(5);
+        Play.Begin();
+        Play.Throw();
+        foreach (GameObject goods in Play.Goods.GetObjects("Goods")) Play.Hit(goods);
+        Engine.Run(0.1f);
+        Play.Click("center/LevelFinishPanel/Retry");
+        Engine.Run(1.2f);
+        Assert.Equal(0, swinging());
+        Engine.Run(0.5f);
+        Assert.Equal(2, swinging());
     }
 
     private static int swinging()

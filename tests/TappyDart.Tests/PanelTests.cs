@@ -91,6 +91,7 @@ public class PanelTests
             Engine.Run(1);
         });
         Assert.Contains("full-screen ad", log);
+        Assert.Equal(0, PlayerPrefs.GetInt("AD_COUNT", 0));
         Assert.Equal(75, Play.Save.gold);
         Assert.Equal(1, Play.Save.levelIndex);
         Assert.Equal("75", Play.Text("center/LobbyPanel/Gold/Text"));
@@ -204,6 +205,25 @@ public class PanelTests
         Assert.NotNull(Play.Ui("center/LoadingPanel/Slider"));
         Assert.Equal(1001, Play.Save.usingScenes);
         Assert.Equal(new[] { 1000, 1001 }, Play.Save.scenes);
+    }
+
+    [Fact]
+    public void AShopTabTurnsItsOwnPagesFromTheFirst()
+    {
+        Play.Start();
+        List<ShopJsonObjects> items = Manager.Get<ConfigManager>().Get<ShopItem>().GetShopItemData();
+        for (int id = 102; id < 108; id++)
+            items.Add(new ShopJsonObjects { id = id, type = "skin", darts_type = "WhirlDarts", icon = "Icons/skin100", price = 10 });
+        Play.Click("center/LobbyPanel/Shop");
+        Play.Click("center/ShopPanel/Btn_Type/skin");
+        Play.Click("center/ShopPanel/right");
+        Assert.NotNull(Play.Ui("center/ShopPanel/frame/1/buyBtn"));
+        Assert.Null(Play.Ui("center/ShopPanel/frame/2"));
+        Assert.Null(Play.Ui("center/ShopPanel/right"));
+
+        Play.Click("center/ShopPanel/Btn_Type/weapon");
+        Assert.NotNull(Play.Ui("center/ShopPanel/frame/0/using"));
+        Assert.Null(Play.Ui("center/ShopPanel/left"));
     }
 
     [Fact]

@@ -91,7 +91,7 @@ public class Enemy : IObject
     #endregion
     private void playVertigoAnimation()
     {
-        if(GameObject.Find("fx_vertigo(Clone)") == null)
+        if(_vertigoPrefab == null)
         {
             GameObject fx = Resources.Load("Prefabs/FX/fx_vertigo") as GameObject;
             Transform parent = transform.Find("vertigo");
@@ -117,9 +117,9 @@ public class Enemy : IObject
             GameObject fx = Resources.Load("Prefabs/FX/fx_disappear") as GameObject;
             GameObject go = GameObject.Instantiate<GameObject>(fx);
             go.transform.position = this.transform.position;
-            Manager.Get<GoodsManager>().RemoveGoodsChild(this.gameObject, this.TYPE);
-            GameObject.Destroy(this.gameObject, 0.1f);
         }
+        Manager.Get<GoodsManager>().RemoveGoodsChild(this.gameObject, this.TYPE);
+        GameObject.Destroy(this.gameObject, 0.1f);
     }
 
 /***************************************碰撞函数*******************************************/

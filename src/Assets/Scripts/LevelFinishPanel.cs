@@ -133,6 +133,7 @@ public class LevelFinishPanel : IPanel
             if (adCount >= 5)
             {
                 Manager.Get<OpenedSDK>().MyShowFullscreenVideoAd();
+                PlayerPrefs.SetInt("AD_COUNT", 0);
                 int i = PlayerPrefs.GetInt("level_end_auto_ad", 0);
                 i++;
                 PlayerPrefs.SetInt("level_end_auto_ad", i);

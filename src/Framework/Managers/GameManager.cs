@@ -115,7 +115,7 @@ public class GameManager : IManager, Tickable
                 int ropeID = int.Parse(platform[i]["ropeID"].ToJson());//  绳子的ID
                 JsonData boxID = platform[i]["boxID"];//  对象ID
 
-                float ropeInitAngle = float.Parse(platform[i]["ropeInitAngle"].ToJson());//  绳子的初始角度
+                float ropeInitAngle = float.Parse(platform[i]["ropeInitAngle"].ToJson(), System.Globalization.CultureInfo.InvariantCulture);//  绳子的初始角度
                 string path = goodsInfo.LoadGoodsJson(int.Parse(boxID.ToJson()));
                 this.isSetRopeCount = isRope;
 
@@ -224,7 +224,7 @@ public class GameManager : IManager, Tickable
 
             for (int i = 0; i < boxPos.Count; i++)
             {
-                allPos[i] = float.Parse(boxPos[i].ToJson());
+                allPos[i] = float.Parse(boxPos[i].ToJson(), System.Globalization.CultureInfo.InvariantCulture);
             }
 
             //  创建绳子
@@ -280,7 +280,7 @@ public class GameManager : IManager, Tickable
                 float[] allPos = new float[boxPos.Count];
                 for (int i = 0; i < boxPos.Count; i++)
                 {
-                    allPos[i] = float.Parse(boxPos[i].ToJson());
+                    allPos[i] = float.Parse(boxPos[i].ToJson(), System.Globalization.CultureInfo.InvariantCulture);
                 }
 
                 loadingPlatform = ObjectPoolMag.Get(path);
@@ -320,7 +320,7 @@ public class GameManager : IManager, Tickable
 
                     for (int j = 0; j < data.Count; j++)
                     {
-                        pos[j] = float.Parse(data[j].ToJson());
+                        pos[j] = float.Parse(data[j].ToJson(), System.Globalization.CultureInfo.InvariantCulture);
                     }
 
                     db.basePoint[i] = new Vector3(pos[0], pos[1], pos[2]);
@@ -364,7 +364,7 @@ public class GameManager : IManager, Tickable
 
                 for (int j = 0; j < data.Count; j++)
                 {
-                    pos[j] = float.Parse(data[j].ToJson());
+                    pos[j] = float.Parse(data[j].ToJson(), System.Globalization.CultureInfo.InvariantCulture);
                 }
 
                 db.basePoint[i] = new Vector3(pos[0], pos[1], pos[2]);
@@ -510,9 +510,14 @@ public class GameManager : IManager, Tickable
                 isSetRopeTime = (bool)levelData[i]["isSetRopeTime"];
                 if (isSetRopeTime)
                 {
+                    ropeMoveTime = new List<float>();
+                    ropeCount = new List<GameObject>();
+                    ropeMoveTimeIndex = 0;
+                    ropeObjIndex = -1;
+                    ropeTime = 0;
                     for (int j = 0; j < levelData[i]["ropeMoveTime"].Count; j++)
                     {
-                        ropeMoveTime.Add(float.Parse(levelData[i]["ropeMoveTime"][j].ToJson()));
+                        ropeMoveTime.Add(float.Parse(levelData[i]["ropeMoveTime"][j].ToJson(), System.Globalization.CultureInfo.InvariantCulture));
                     }
                 }
             }

@@ -18,6 +18,11 @@ public class CameraShake : MonoBehaviour {
                     originRotation.z + Random.Range(-shake_intensity, shake_intensity) * 0.2f,
                     originRotation.w + Random.Range(-shake_intensity, shake_intensity) * 0.2f);
             shake_intensity -= shake_decay;
+            if (shake_intensity <= 0)
+            {
+                transform.position = originPosition;
+                transform.rotation = originRotation;
+            }
         }
     }
 

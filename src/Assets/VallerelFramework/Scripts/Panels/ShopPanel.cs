@@ -105,7 +105,7 @@ public class ShopPanel : IPanel
 
     private void createShopItems()
     {
-        _maxPage = Mathf.CeilToInt(shopItem.Count / 6);
+        _maxPage = Mathf.Max(0, Mathf.CeilToInt(shopItem.Count / 6f) - 1);
     }
 
     private void initShop()
@@ -244,6 +244,8 @@ public class ShopPanel : IPanel
         {
             SetInitSkin(shopItem);
         }
+        _page = 0;
+        createShopItems();
     }
 
     private void SetInitSkin(List<ShopJsonObjects> data)

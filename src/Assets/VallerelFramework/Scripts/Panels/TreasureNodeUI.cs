@@ -129,7 +129,11 @@ public class TreasureNodeUI : MonoBehaviour
     IEnumerator AnimEnd(GameObject box, SaveJson userData)
     {
         yield return new WaitForSeconds(.6f);
-        if (userData.keys == 0) yield break;
+        if (userData.keys == 0)
+        {
+            _boxState[_treasureBox.IndexOf(box.transform.parent.gameObject)] = true;
+            yield break;
+        }
         var idx = UnityEngine.Random.Range(0, _rewards.Count);
         if (_rewards[idx] != 0)
         {
