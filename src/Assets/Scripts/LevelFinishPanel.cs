@@ -75,7 +75,7 @@ public class LevelFinishPanel : IPanel
         _rewards = (int)list[1];
         _text.text = string.Format("+{0}", _rewards);
 
-        //Handled: 显示手势的隐藏提示
+        //显示手势的隐藏提示
         Manager.Get<UIManager>().Hide("HandNodePanel");
 
     }
