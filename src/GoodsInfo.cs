@@ -29,16 +29,16 @@ public class GoodsInfo : IConfig
 
     public int GetAttackPassGoodsCount()
     {
-        int goodtsCount = 0;
+        int goodsCount = 0;
         for (int i = 0;i < goodsData.Count;i++)
         {
             if (goodsData[i].id <= 100)
             {
-                goodtsCount += 1;
+                goodsCount += 1;
             }
         }
 
-        return goodtsCount;
+        return goodsCount;
     }
 
     public string LoadGoodsJson(int type)

@@ -237,17 +237,17 @@ public class DartsHit
 
     private static void HitEnemy(GameObject other, GameObject obj)
     {
-        Enemy enmey = obj.GetComponent<Enemy>();
+        Enemy enemy = obj.GetComponent<Enemy>();
         IDart dart1 = other.gameObject.GetComponent<IDart>();
 
         if(dart1.objDirection)
         {
-            if (enmey.status == EnemyManage.EnemyStatus.Null)
+            if (enemy.status == EnemyManage.EnemyStatus.Null)
             {
                 other.gameObject.GetComponent<Rigidbody>().isKinematic = true;
                 other.gameObject.GetComponent<BoxCollider>().enabled = false;
                 Manager.Get<EventSystem>().Dispatch(GameEvent.GAME_FAILED, other, false);
-                enmey.Grab(other.gameObject);
+                enemy.Grab(other.gameObject);
                 GameObject.Destroy(other.gameObject.GetComponent<IDart>());
                 Utils.Vibrate(500);
             }
@@ -256,8 +256,8 @@ public class DartsHit
                 dart1.hitEffect();
                 Vector3 vec = dart1.GetDirection();
                 vec = other.gameObject.transform.position - vec;
-                enmey.RigForce(dart1.force, vec);
-                enmey.status = EnemyManage.EnemyStatus.Die;
+                enemy.RigForce(dart1.force, vec);
+                enemy.status = EnemyManage.EnemyStatus.Die;
             }
         }
     }
@@ -285,13 +285,13 @@ public class DartsHit
             }
 
             dart1.hitEffect();
-            Vector3 vec2 = dart1.GetDirection();
-            vec2.x += Random.Range(-0.3f, 0.3f);
-            vec2.Normalize();
+            Vector3 vec = dart1.GetDirection();
+            vec.x += Random.Range(-0.3f, 0.3f);
+            vec.Normalize();
 
-            vec2 = obj.gameObject.transform.position - vec2;
+            vec = obj.gameObject.transform.position - vec;
             enemy.status = EnemyManage.EnemyStatus.Die; //击中后羽毛散落
-            enemy.RigForce(dart1.force, vec2);
+            enemy.RigForce(dart1.force, vec);
             dart1.hitCount++;
         }        
     }

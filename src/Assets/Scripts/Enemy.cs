@@ -74,9 +74,9 @@ public class Enemy : IObject
     public void Grab(GameObject obj)
     {
         //飞镖穿过去
-        Transform son1 = transform.Find("Mouth");
-        obj.transform.parent = son1;
-        obj.transform.position = son1.transform.position;
+        Transform mouth = transform.Find("Mouth");
+        obj.transform.parent = mouth;
+        obj.transform.position = mouth.transform.position;
         _win.SetActive(true);
     }
 

@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// </summary>
 public class IngamePanel : IPanel
 {
-    List<AppraiseUI> _appriase = new List<AppraiseUI>();
+    List<AppraiseUI> _appraise = new List<AppraiseUI>();
     GameObject _adNode;
     GameObject _scrollCircle;
     Text _skillCountText;
@@ -38,10 +38,10 @@ public class IngamePanel : IPanel
     public override void Init()
     {
         base.Init();
-        _appriase.Add(transform.Find("good").GetComponent<AppraiseUI>());
-        _appriase.Add(transform.Find("nice").GetComponent<AppraiseUI>());
-        _appriase.Add(transform.Find("wanderfull").GetComponent<AppraiseUI>());
-        _appriase.Add(transform.Find("amazing").GetComponent<AppraiseUI>());
+        _appraise.Add(transform.Find("good").GetComponent<AppraiseUI>());
+        _appraise.Add(transform.Find("nice").GetComponent<AppraiseUI>());
+        _appraise.Add(transform.Find("wanderfull").GetComponent<AppraiseUI>());
+        _appraise.Add(transform.Find("amazing").GetComponent<AppraiseUI>());
 
         _combo = transform.Find("combo").GetComponent<AppraiseUI>();
         _comboText = _combo.transform.Find("Text").GetComponent<Text>();
@@ -154,7 +154,7 @@ public class IngamePanel : IPanel
     {
         base.Hide();
         StopAllCoroutines();
-        foreach (var i in _appriase)
+        foreach (var i in _appraise)
         {
             i.Reset();
         }
@@ -253,9 +253,9 @@ public class IngamePanel : IPanel
 
     public void ShowHit()
     {
-        if (_hits < _appriase.Count && _elapsedTime >= 1)
+        if (_hits < _appraise.Count && _elapsedTime >= 1)
         {
-            _appriase[_hits].Show();
+            _appraise[_hits].Show();
             _hits++;
             _elapsedTime = 0;
         }
@@ -312,9 +312,9 @@ public class IngamePanel : IPanel
         int j = PlayerPrefs.GetInt("count_ad_receive", 0);
         j++;
         PlayerPrefs.SetInt("count_ad_receive", j);
-        var hash1 = new Dictionary<string, object>();
-        hash1.Add("count", j.ToString());
-        TapDB.onEvent("skill_add_finish", hash1);
+        var hash = new Dictionary<string, object>();
+        hash.Add("count", j.ToString());
+        TapDB.onEvent("skill_add_finish", hash);
     }
 
 }

@@ -18,7 +18,7 @@ public class LevelFinishPanel : IPanel
     int _rewards;
 
     //下一关按钮点击后的状态
-    bool _nextLevlBtnState;
+    bool _nextLevelBtnState;
 
     //金币移动特效
     GoldCollectUI goldCollectUI;
@@ -65,7 +65,7 @@ public class LevelFinishPanel : IPanel
     {
         this.transform.Find("GoldIcon").GetComponent<Image>().enabled = true;
 
-        _nextLevlBtnState = true;
+        _nextLevelBtnState = true;
         base.Show(list);
 
         Manager.Get<Game>().Pause();
@@ -149,11 +149,11 @@ public class LevelFinishPanel : IPanel
     /// </summary>
     public void OnNextLevelBtnClicked()
     {
-        if (!_nextLevlBtnState)
+        if (!_nextLevelBtnState)
         {
             return;
         }
-        _nextLevlBtnState = false;
+        _nextLevelBtnState = false;
 
         goldCollectUI.GoldMove(this.transform.Find("GoldIcon").gameObject, _goldTarget.transform.position, 0.5f, 35);
 

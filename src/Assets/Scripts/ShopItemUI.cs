@@ -100,7 +100,7 @@ public class ShopItemUI : MonoBehaviour
         else if (_item.type == "skin")
         {
             userData.usingSkin = _item.id;
-            Manager.Get<Game>().ChageSkinTexture(_item.texture);
+            Manager.Get<Game>().ChangeSkinTexture(_item.texture);
         }
         else if (_item.type == "scenes")
         {

@@ -4,11 +4,11 @@ using LitJson;
 
 public class GameManager : IManager, Tickable
 {
-    List<GameObject> boxObjCount = new List<GameObject>();
+    List<GameObject> boxObjs = new List<GameObject>();
     GameObject boxItem, loadingPlatform, ropeObj;
     List<int> randomtype = new List<int>();
     private Transform _root;
-    private ConfigManager conMager;
+    private ConfigManager conManager;
     float size = 1.75f;   
     public int level;
     JsonData levelData, levelPlatform;
@@ -22,7 +22,7 @@ public class GameManager : IManager, Tickable
     bool isSetRopeTime;// 是否开启定时绳子自动转落
     bool isSetRopeCount;//  生成一次绳子
 
-    List<GameObject> ropeCount = new List<GameObject>();//  记录绳子的个数
+    List<GameObject> ropeObjs = new List<GameObject>();//  记录生成的绳子
 
     List<float> ropeMoveTime = new List<float>();//  记录每个绳子掉落的时间
     int ropeMoveTimeIndex =0;//  定时绳子时间
@@ -69,15 +69,15 @@ public class GameManager : IManager, Tickable
             {
                 ropeTime = 0;
                 ropeMoveTimeIndex++;
-                for (int j = 0; j < ropeCount.Count; j++)
+                for (int j = 0; j < ropeObjs.Count; j++)
                 {
                     ropeObjIndex++;
-                    ropeCount[ropeObjIndex].GetComponent<Rope>().enabled = true;
-                    if (ropeObjIndex == ropeCount.Count - 1)
+                    ropeObjs[ropeObjIndex].GetComponent<Rope>().enabled = true;
+                    if (ropeObjIndex == ropeObjs.Count - 1)
                     {
                         isSetRopeTime = false;
                         ropeMoveTime = new List<float>();
-                        ropeCount = new List<GameObject>();
+                        ropeObjs = new List<GameObject>();
                         ropeMoveTimeIndex = 0;
                         ropeObjIndex = -1;
                     }
@@ -131,7 +131,7 @@ public class GameManager : IManager, Tickable
                         CreatePlatform(platform[i], boxPos, path, isRewardLevel, isRope, ropeID);
 
                         //  是否开启平台运动信息
-                        this.IsPlatfoemMove(platform[i], track_Obj, isBoxMove, isRewardLevel);
+                        this.IsPlatformMove(platform[i], track_Obj, isBoxMove, isRewardLevel);
                         size = 1.75f;
                         this.goodsCount = 0;
                         for (int k = 0; k < goodsType.Count; k++)
@@ -243,7 +243,7 @@ public class GameManager : IManager, Tickable
             }
             else
             {
-                this.ropeCount.Add(ropeObj);
+                this.ropeObjs.Add(ropeObj);
             }
 
             loadingPlatform = ObjectPoolMag.Get(path);
@@ -299,7 +299,7 @@ public class GameManager : IManager, Tickable
     /// <summary>
     /// 是否开启平台运动的信息
     /// </summary>
-    private void IsPlatfoemMove(JsonData platform, GameObject objOrbit, bool isboxMove, int isRewardLevel)
+    private void IsPlatformMove(JsonData platform, GameObject objOrbit, bool isboxMove, int isRewardLevel)
     {
         //  平台运动信息，也是运动物品的运动路径
         if (isboxMove && isRewardLevel != 0)
@@ -346,8 +346,8 @@ public class GameManager : IManager, Tickable
             }
 
             //  移除移动平台
-            GameObject obj2 = loadingPlatform.transform.Find("box_platform").gameObject;
-            obj2.GetComponent<MeshRenderer>().enabled = false;
+            GameObject platformObj = loadingPlatform.transform.Find("box_platform").gameObject;
+            platformObj.GetComponent<MeshRenderer>().enabled = false;
 
             //  绘制Obj的移动路径
             DrawBesizerLine db = loadingPlatform.AddComponent<DrawBesizerLine>();
@@ -419,9 +419,9 @@ public class GameManager : IManager, Tickable
     /// </summary>
     public void ObjectDestroy()
     {
-        for (int i = 0; i < boxObjCount.Count; i++)
+        for (int i = 0; i < boxObjs.Count; i++)
         {
-            GameObject.Destroy(boxObjCount[i]);
+            GameObject.Destroy(boxObjs[i]);
         }
     }
 
@@ -435,7 +435,7 @@ public class GameManager : IManager, Tickable
         GameObject obj = new GameObject("track" + index);
         obj.transform.parent = _root.transform;
         obj.transform.localPosition = pos;
-        boxObjCount.Add(obj);
+        boxObjs.Add(obj);
 
         if (!isNone)
         {
@@ -455,24 +455,24 @@ public class GameManager : IManager, Tickable
             }
         }
 
-        GameObject Obj = new GameObject("BoxItem");
-        Obj.AddComponent<LineRenderer>().enabled = false;
-        Obj.transform.parent = obj.transform;
-        Obj.transform.localPosition = new Vector3(0, 1, pos.z);
+        GameObject boxItemObj = new GameObject("BoxItem");
+        boxItemObj.AddComponent<LineRenderer>().enabled = false;
+        boxItemObj.transform.parent = obj.transform;
+        boxItemObj.transform.localPosition = new Vector3(0, 1, pos.z);
     }
 
     public void CreateLevel()
     {
         rewTime = 0;
         ObjectPoolMag.InitObjectPool();
-        this.conMager = Manager.Get<ConfigManager>();
+        this.conManager = Manager.Get<ConfigManager>();
 
-        LevelInfo levelInfo = conMager.Get<LevelInfo>();
-        goodsInfo = conMager.Get<GoodsInfo>();
+        LevelInfo levelInfo = conManager.Get<LevelInfo>();
+        goodsInfo = conManager.Get<GoodsInfo>();
 
         int levelIndex = Manager.Get<ConfigManager>().Get<UserConfig>().GetData().levelIndex;
 
-        this.level = conMager.Get<LevelConfig>().GetLoadLevelJson(levelIndex);
+        this.level = conManager.Get<LevelConfig>().GetLoadLevelJson(levelIndex);
         //  获得关卡配置表
         levelData = levelInfo.GetLoadLevelData();
 
@@ -511,7 +511,7 @@ public class GameManager : IManager, Tickable
                 if (isSetRopeTime)
                 {
                     ropeMoveTime = new List<float>();
-                    ropeCount = new List<GameObject>();
+                    ropeObjs = new List<GameObject>();
                     ropeMoveTimeIndex = 0;
                     ropeObjIndex = -1;
                     ropeTime = 0;
@@ -527,7 +527,7 @@ public class GameManager : IManager, Tickable
 
     public void SetLevelKeysExists()
     {
-        this.conMager.Get<UserConfig>().GetData().getKeysLevelID = level;
+        this.conManager.Get<UserConfig>().GetData().getKeysLevelID = level;
     }
 
     /// <summary>
@@ -535,10 +535,10 @@ public class GameManager : IManager, Tickable
     /// </summary>
     public void ResetLevel()
     {
-        ConfigManager conMager = Manager.Get<ConfigManager>();
+        ConfigManager conManager = Manager.Get<ConfigManager>();
         UIManager uiMag = Manager.Get<UIManager>();
 
-        conMager.Get<UserConfig>().SetLevelIndex();
+        conManager.Get<UserConfig>().SetLevelIndex();
         Manager.Get<GoodsManager>().ClearAll();
         Manager.Get<Game>().End();
         uiMag.HideAll();

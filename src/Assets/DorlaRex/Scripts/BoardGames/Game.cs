@@ -193,7 +193,7 @@ public class Game : MonoBehaviour, IManager, Tickable
         InitGetSkinTexture(skinData, data.usingSkin);
     }
 
-    public void ChageSkinTexture(string path)
+    public void ChangeSkinTexture(string path)
     {
         Texture tex = Resources.Load(path) as Texture;
         _dart.transform.Find("model").transform.Find("darts").gameObject.GetComponent<Renderer>().material.mainTexture = tex;
@@ -210,7 +210,7 @@ public class Game : MonoBehaviour, IManager, Tickable
         {
             if (data[i].id == skinID)
             {
-                ChageSkinTexture(data[i].texture.ToString());
+                ChangeSkinTexture(data[i].texture.ToString());
             }
         }
     }

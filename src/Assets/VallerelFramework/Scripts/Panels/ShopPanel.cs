@@ -22,7 +22,7 @@ public class ShopPanel : IPanel
     private List<ShopItemUI> _itemViews = new List<ShopItemUI>();
     private List<ShopJsonObjects> shopData = new List<ShopJsonObjects>();
     private List<ShopJsonObjects> shopItem = new List<ShopJsonObjects>();
-    private List<GameObject> _btnTypeObjCount = new List<GameObject>();
+    private List<GameObject> _btnTypeObjs = new List<GameObject>();
     private List<GameObject> _frameObj = new List<GameObject>();
 
     public override void Init()
@@ -40,9 +40,9 @@ public class ShopPanel : IPanel
 
         for (int i = 0; i < _btnType.transform.childCount; i++)
         {
-            _btnTypeObjCount.Add(_btnType.transform.GetChild(i).gameObject);
+            _btnTypeObjs.Add(_btnType.transform.GetChild(i).gameObject);
         }
-        SetBtnInteractable(_btnTypeObjCount[0].gameObject);
+        SetBtnInteractable(_btnTypeObjs[0].gameObject);
         _frame = transform.Find("frame");
 
         EventTriggerListener.Get(_leftBtn).onClick = (GameObject go) =>
@@ -57,7 +57,7 @@ public class ShopPanel : IPanel
 
         EventTriggerListener.Get(_weaponBtn).onClick = (GameObject go) =>
         {
-            onWeapinType();
+            onWeaponType();
         };
         EventTriggerListener.Get(_skinBtn).onClick = (GameObject go) =>
         {
@@ -183,7 +183,7 @@ public class ShopPanel : IPanel
         showPage(_page);
     }
 
-    private void onWeapinType()
+    private void onWeaponType()
     {
         SetBtnInteractable(_weaponBtn);
         type = _weaponBtn.name;
@@ -209,18 +209,18 @@ public class ShopPanel : IPanel
     /// </summary>
     private void SetBtnInteractable(GameObject btn)
     {
-        for (int i = 0; i < _btnTypeObjCount.Count; i++)
+        for (int i = 0; i < _btnTypeObjs.Count; i++)
         {
-            if (_btnTypeObjCount[i].name == btn.name)
+            if (_btnTypeObjs[i].name == btn.name)
             {
-                _btnTypeObjCount[i].GetComponent<Button>().enabled = false;
-                _btnTypeObjCount[i].transform.Find("select").gameObject.SetActive(true);
-                SetShopType(_btnTypeObjCount[i].name);
+                _btnTypeObjs[i].GetComponent<Button>().enabled = false;
+                _btnTypeObjs[i].transform.Find("select").gameObject.SetActive(true);
+                SetShopType(_btnTypeObjs[i].name);
             }
             else
             {
-                _btnTypeObjCount[i].GetComponent<Button>().enabled = true;
-                _btnTypeObjCount[i].transform.Find("select").gameObject.SetActive(false);
+                _btnTypeObjs[i].GetComponent<Button>().enabled = true;
+                _btnTypeObjs[i].transform.Find("select").gameObject.SetActive(false);
             }
         }
     }
@@ -279,16 +279,16 @@ public class ShopPanel : IPanel
     private void SetShopLanguage()
     {
         JsonData data = Manager.Get<Language>().GetLanguageJson();
-        for (int i = 0; i < _btnTypeObjCount.Count; i++)
+        for (int i = 0; i < _btnTypeObjs.Count; i++)
         {
-            Text btnText = _btnTypeObjCount[i].transform.Find("Text").GetComponent<Text>();
-            if(_btnTypeObjCount[i].name == "weapon")
+            Text btnText = _btnTypeObjs[i].transform.Find("Text").GetComponent<Text>();
+            if(_btnTypeObjs[i].name == "weapon")
             {
                 btnText.text = data["dart"].ToString();
             }
             else
             {
-                btnText.text = data[_btnTypeObjCount[i].name].ToString();
+                btnText.text = data[_btnTypeObjs[i].name].ToString();
             }
         }
 
