@@ -39,7 +39,6 @@ public class Goods : IObject
     {
         if (isAlive && (collision.gameObject.tag == "Box" || collision.gameObject.tag == "Ground"))
         {
-            GoodsGroup group = transform.parent.GetComponent<GoodsGroup>();
             this.gameObject.transform.parent = Manager.Get<Game>().root;
             GameObject.Destroy(this.gameObject, 4);
             Manager.Get<GoodsManager>().RemoveGoodsChild(this.gameObject, this.TYPE);

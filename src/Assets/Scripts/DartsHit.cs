@@ -228,7 +228,6 @@ public class DartsHit
         dart1.bombEffect();
         Camera.main.GetComponent<CameraShake>().Shake();
         dart1.createBombPrefabs(other);
-        Bomb bomb = obj.gameObject.GetComponent<Bomb>();
         Manager.Get<GoodsManager>().RemoveGoodsChild(obj.gameObject, string.Empty);
         GameObject.Destroy(obj.gameObject);
         Utils.Vibrate(100);

@@ -76,7 +76,7 @@ public class Enemy : IObject
         //飞镖穿过去
         Transform mouth = transform.Find("Mouth");
         obj.transform.parent = mouth;
-        obj.transform.position = mouth.transform.position;
+        obj.transform.position = mouth.position;
         _win.SetActive(true);
     }
 
@@ -97,7 +97,7 @@ public class Enemy : IObject
             Transform parent = transform.Find("vertigo");
             _vertigoPrefab = GameObject.Instantiate<GameObject>(fx);
             _vertigoPrefab.transform.position = parent.position;
-            _vertigoPrefab.transform.parent = parent.transform;
+            _vertigoPrefab.transform.parent = parent;
         }
     }
 

@@ -83,25 +83,25 @@ public abstract class IDart : MonoBehaviour
 
     public void hitEffect()
     {
-        if (_root.transform.Find("fx_dartshit(Clone)") == null)
+        if (_root.Find("fx_dartshit(Clone)") == null)
         {
             GameObject fx = Resources.Load("Prefabs/FX/fx_dartshit") as GameObject;
             GameObject go = GameObject.Instantiate<GameObject>(fx);
             go.transform.position = this.transform.position;
-            go.transform.parent = _root.transform;
-            GameObject.Destroy(go.gameObject, 0.5f);
+            go.transform.parent = _root;
+            GameObject.Destroy(go, 0.5f);
         }
     }
 
     public void bombEffect()
     {
-        if (_root.transform.Find("explodeFX(Clone)") == null)
+        if (_root.Find("explodeFX(Clone)") == null)
         {
             PlayBombAudio();
             GameObject fx = Resources.Load("Prefabs/Bomb/explodeFX") as GameObject;
             ParticleSystem particle = GameObject.Instantiate<GameObject>(fx).GetComponent<ParticleSystem>();
             particle.transform.position = this.transform.position;
-            particle.transform.parent = _root.transform;
+            particle.transform.parent = _root;
             particle.Play();
             GameObject.Destroy(particle.gameObject, 0.5f);
         }
@@ -109,12 +109,12 @@ public abstract class IDart : MonoBehaviour
 
     public void createBombPrefabs(GameObject other)
     {
-        if (_root.transform.Find("BombPrefabs(Clone)") == null)
+        if (_root.Find("BombPrefabs(Clone)") == null)
         {
             GameObject go = GameObject.Instantiate<GameObject>(Resources.Load("Prefabs/Bomb/BombPrefabs") as GameObject);
             go.transform.position = other.gameObject.transform.position;
-            go.transform.parent = _root.transform;
-            GameObject.Destroy(go.gameObject, 0.5f);
+            go.transform.parent = _root;
+            GameObject.Destroy(go, 0.5f);
         }
     }
 

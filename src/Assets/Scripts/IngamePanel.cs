@@ -64,7 +64,7 @@ public class IngamePanel : IPanel
         _userData = Manager.Get<ConfigManager>().Get<UserConfig>().GetData();
 
 
-        _scrollCircle = GameObject.Find("GameRoot/UIRoot/ScrollCircle").gameObject;
+        _scrollCircle = GameObject.Find("GameRoot/UIRoot/ScrollCircle");
 
         EventTriggerListener.Get(transform.Find("AdNode/Advertise").gameObject).onClick = go =>
         {
@@ -303,7 +303,6 @@ public class IngamePanel : IPanel
 
   private void onAdEnd()
     {
-        string adType = PlayerPrefs.GetString("Ad_Type", string.Empty);
         SaveJson userData = Manager.Get<ConfigManager>().Get<UserConfig>().GetData();
         userData.skillCount = 10;
         _skillCountText.text = _userData.skillCount.ToString();

@@ -86,7 +86,6 @@ public class LevelFailedPanel : IPanel
     void onAdEnd()
     {
         Game game = Manager.Get<Game>();
-        UIManager ui = Manager.Get<UIManager>();
 
         Hide();
 

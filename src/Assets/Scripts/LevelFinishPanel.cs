@@ -34,7 +34,7 @@ public class LevelFinishPanel : IPanel
 
         _text = transform.Find("Text").GetComponent<Text>();
 
-        _scrollCircle = GameObject.Find("GameRoot/UIRoot/ScrollCircle").gameObject;
+        _scrollCircle = GameObject.Find("GameRoot/UIRoot/ScrollCircle");
 
         EventTriggerListener.Get(transform.Find("Retry").gameObject).onClick = go =>
         {
@@ -99,7 +99,6 @@ public class LevelFinishPanel : IPanel
     public void OnRetry()
     {
         this._scrollCircle.SetActive(true);
-        UserConfig userData = Manager.Get<ConfigManager>().Get<UserConfig>();
 
         Manager.Get<GoodsManager>().ClearAll();
         Manager.Get<Game>().Retry();

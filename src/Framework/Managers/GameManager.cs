@@ -105,7 +105,7 @@ public class GameManager : IManager, Tickable
             //  获得当前平台的子节点
             if ((bool)platform[i]["isBox"])
             {
-                GameObject track_Obj = _root.transform.Find("track" + i).gameObject;
+                GameObject track_Obj = _root.Find("track" + i).gameObject;
                 boxItem = track_Obj.transform.Find("BoxItem").gameObject;
                 //  场景中的物品个数
                 JsonData boxCount = platform[i]["boxCount"];
@@ -383,7 +383,7 @@ public class GameManager : IManager, Tickable
         obj.TYPE = goods.tag;
         Manager.Get<GoodsManager>().AddGoodsChild(goods, isReward);
 
-        goods.transform.parent = loadingPlatform.transform.Find("Goods").transform;
+        goods.transform.parent = loadingPlatform.transform.Find("Goods");
         if (goodsCount == 1)
         {
             if (obj.TYPE == "Enemy")
@@ -433,7 +433,7 @@ public class GameManager : IManager, Tickable
         _root = Manager.Get<Game>().root;
         //  平台
         GameObject obj = new GameObject("track" + index);
-        obj.transform.parent = _root.transform;
+        obj.transform.parent = _root;
         obj.transform.localPosition = pos;
         boxObjs.Add(obj);
 
@@ -450,7 +450,7 @@ public class GameManager : IManager, Tickable
             else
             {
                 GameObject tors = ObjectPoolMag.Get(path);
-                tors.transform.parent = _root.transform;
+                tors.transform.parent = _root;
                 tors.transform.localPosition = pos;
             }
         }
@@ -542,6 +542,6 @@ public class GameManager : IManager, Tickable
         Manager.Get<GoodsManager>().ClearAll();
         Manager.Get<Game>().End();
         uiMag.HideAll();
-        uiMag.Show("LobbyPanel", new object[0]);
+        uiMag.Show("LobbyPanel");
     }
 }

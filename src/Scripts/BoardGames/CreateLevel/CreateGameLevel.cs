@@ -19,7 +19,7 @@ public class CreateGameLevel
                 {
                     for (int x = 0; x < size; x++)
                     {
-                        arr[x] = System.Single.Parse(levelPlatform[j]["trackPos"][x].ToJson(), System.Globalization.CultureInfo.InvariantCulture);
+                        arr[x] = float.Parse(levelPlatform[j]["trackPos"][x].ToJson(), System.Globalization.CultureInfo.InvariantCulture);
                     }
                     Vector3 TrackBoxPos = new Vector3(arr[0], arr[1], arr[2]);
                     bool isCircle = (bool)levelPlatform[j]["isCircle"];

@@ -159,7 +159,7 @@ public class Game : MonoBehaviour, IManager, Tickable
 
     private void removeAll()
     {
-        for (int i = 0; i < _root.transform.childCount; i++)
+        for (int i = 0; i < _root.childCount; i++)
         {
             GameObject.Destroy(_root.GetChild(i).gameObject);
         }
@@ -196,7 +196,7 @@ public class Game : MonoBehaviour, IManager, Tickable
     public void ChangeSkinTexture(string path)
     {
         Texture tex = Resources.Load(path) as Texture;
-        _dart.transform.Find("model").transform.Find("darts").gameObject.GetComponent<Renderer>().material.mainTexture = tex;
+        _dart.transform.Find("model").Find("darts").gameObject.GetComponent<Renderer>().material.mainTexture = tex;
     }
 
     private void createLevel()
@@ -210,7 +210,7 @@ public class Game : MonoBehaviour, IManager, Tickable
         {
             if (data[i].id == skinID)
             {
-                ChangeSkinTexture(data[i].texture.ToString());
+                ChangeSkinTexture(data[i].texture);
             }
         }
     }

@@ -42,7 +42,7 @@ public class ShopPanel : IPanel
         {
             _btnTypeObjs.Add(_btnType.transform.GetChild(i).gameObject);
         }
-        SetBtnInteractable(_btnTypeObjs[0].gameObject);
+        SetBtnInteractable(_btnTypeObjs[0]);
         _frame = transform.Find("frame");
 
         EventTriggerListener.Get(_leftBtn).onClick = (GameObject go) =>
@@ -120,7 +120,7 @@ public class ShopPanel : IPanel
             int row = Mathf.FloorToInt(i / 3);
             int col = i % 3;
 
-            GameObject item = Instantiate(obj) as GameObject;
+            GameObject item = Instantiate(obj);
             item.name = i.ToString();
             item.transform.localScale = itemScale;
             item.transform.SetParent(_frame);
@@ -294,8 +294,8 @@ public class ShopPanel : IPanel
 
         for (int i = 0; i < _frameObj.Count; i++)
         {
-            Text buyBtnText = _frameObj[i].transform.Find("buyBtn").transform.Find("Text").GetComponent<Text>();
-            Text useBtnText = _frameObj[i].transform.Find("useBtn").transform.Find("Text").GetComponent<Text>();
+            Text buyBtnText = _frameObj[i].transform.Find("buyBtn").Find("Text").GetComponent<Text>();
+            Text useBtnText = _frameObj[i].transform.Find("useBtn").Find("Text").GetComponent<Text>();
             buyBtnText.text = data["buy"].ToString();
             useBtnText.text = data["use"].ToString();
         }

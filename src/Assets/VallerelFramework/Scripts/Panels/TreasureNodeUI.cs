@@ -200,7 +200,6 @@ public class TreasureNodeUI : MonoBehaviour
 
     private void onAdEnd()
     {
-        string Ad_Type = PlayerPrefs.GetString("Ad_Type", string.Empty);
         var userData = Manager.Get<ConfigManager>().Get<UserConfig>().GetData();
         userData.keys = 3;
         _keyCount = 3;
