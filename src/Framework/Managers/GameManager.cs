@@ -183,7 +183,7 @@ public class GameManager : IManager, Tickable
                                     {
                                         this.isKeys = false;
                                         goodsCount++;
-                                        string goodsType_path = goodsInfo.LoadGoodsJson(333);
+                                        string goodsType_path = goodsInfo.LoadGoodsJson((int)ItemType.Key);
                                         this.SetGoodsCount(goodsType_path);
                                     }
                                     else
